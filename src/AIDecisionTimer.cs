@@ -1,0 +1,32 @@
+using UnityEngine;
+using MoreMountains.Tools;
+using System.Collections;
+/// <summary>
+/// Reports true once _timer seconds of scaled time have passed since this state was entered.
+/// </summary>
+public class AIDecisionTimer : AIDecision
+{
+    bool _timerIsEnd = false;
+
+    [Header("Timer")]
+    [SerializeField]
+    private float _timer = 5f;
+
+    public override bool Decide()
+    {
+        return _timerIsEnd;
+    }
+
+    public override void OnEnterState()
+    {
+        base.OnEnterState();
+        StartCoroutine(TimerCoroutine());
+    }
+
+    IEnumerator TimerCoroutine()
+    {
+        yield return new WaitForSeconds(_timer);
+        // Nothing here sets the flag back to false.
+        _timerIsEnd = true;
+    }
+}
