@@ -20,13 +20,13 @@ public class AIDecisionTimer : AIDecision
     public override void OnEnterState()
     {
         base.OnEnterState();
+        _timerIsEnd = false;
         StartCoroutine(TimerCoroutine());
     }
 
     IEnumerator TimerCoroutine()
     {
         yield return new WaitForSeconds(_timer);
-        // Nothing here sets the flag back to false.
         _timerIsEnd = true;
     }
 }

@@ -1,0 +1,9 @@
+namespace Game.Data
+{
+    public enum ItemType
+    {
+        Consumable,
+        Tool,
+        Weapon
+    }
+}
