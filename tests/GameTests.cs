@@ -29,7 +29,10 @@ namespace Tests
         private static readonly string[] ToShop = { "click Start", "click House1" };
         private static readonly string[] ToGame = ToShop.Concat(new[] { "click Items/1", "click Items/2", "click Items/2", "click Buy", "click Embark" }).ToArray();
 
-        private readonly Host _host = new Host(new StringWriter());
+        private readonly StringWriter _output = new StringWriter();
+        private readonly Host _host;
+
+        public GameTests() => _host = new Host(_output);
 
         private static GameSessionData Session => ProjectContext.Instance.Container.Resolve<GameSessionData>();
 
@@ -174,12 +177,12 @@ namespace Tests
         public void Left_click_moves_between_areas_and_right_click_uses_quick_items_only()
         {
             Play(ToGame);
-            Play("key tab", "click KnightSlots/1", "rightclick KnightSlots/2", "rightclick SquireSlots/1");
-            Assert.Equal(new[] { null, null, "Факел", null, null }, Slots("KnightSlots", 5));
-            Assert.Equal("Зелье", Slots("SquireSlots", 1)[0]);
+            Play("key tab", "click KnightSlots/2", "rightclick SquireSlots/1", "rightclick KnightSlots/3");
+            Assert.Equal(new[] { "Зелье", null, null, null, null }, Slots("KnightSlots", 5));
+            Assert.Equal("Факел", Slots("SquireSlots", 1)[0]);
 
             Play("click SquireSlots/1");
-            Assert.Equal("Зелье", Slots("KnightSlots", 1)[0]);
+            Assert.Equal(new[] { "Зелье", "Факел", null, null, null }, Slots("KnightSlots", 5));
         }
 
         [Fact]
@@ -200,6 +203,7 @@ namespace Tests
             Assert.Equal(90f, Get<Transform>("Door").eulerAngles.y);
             Play("key f", "wait 1");
             Assert.Equal(90f, Get<Transform>("Door").eulerAngles.y);
+            Assert.Equal("", _output.ToString());
         }
 
         [Fact]
@@ -223,8 +227,8 @@ namespace Tests
         {
             Play(ToGame);
             float start = Get<Transform>("Spinner").eulerAngles.y;
-            Play("wait 2");
-            Assert.Equal(start + 180f, Get<Transform>("Spinner").eulerAngles.y, 0.5f);
+            Play("key tab", "wait 1", "key tab", "wait 2");
+            Assert.Equal(start + 181.5f, Get<Transform>("Spinner").eulerAngles.y, 0.1f);
         }
 
         [Fact]
