@@ -22,7 +22,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             var map = new Dictionary<Object, Object>();
-            GameObject copy = Copy(original as GameObject ?? ((Component)(Object)original).gameObject, map);
+            GameObject copy = CopyTree(original as GameObject ?? ((Component)(Object)original).gameObject, map);
             foreach (Component component in map.Values.OfType<Component>())
             {
                 for (Type type = component.GetType(); type != typeof(Object); type = type.BaseType)
@@ -39,7 +39,7 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        private static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
+        private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(source.name);
             copy.SetActive(source.activeSelf);
@@ -48,7 +48,7 @@ namespace UnityEngine
             foreach (Component component in source.GetComponents<Component>().Where(c => !(c is Transform)))
                 map[component] = copy.Attach(component.Copy());
             foreach (Transform child in source.transform)
-                Copy(child.gameObject, map).transform.SetParent(copy.transform);
+                CopyTree(child.gameObject, map).transform.SetParent(copy.transform);
             return copy;
         }
 
