@@ -142,12 +142,15 @@ namespace UnityEngine
         {
             if (activeSelf == value)
                 return;
-            List<Behaviour> running = Engine.Behaviours(this).Where(b => b.awake && b.isActiveAndEnabled).ToList();
-            activeSelf = value;
             if (value)
+            {
+                activeSelf = true;
                 Engine.Wake(this);
-            else
-                running.ForEach(b => b.Call("OnDisable"));
+                return;
+            }
+            List<Behaviour> running = Engine.Behaviours(this).Where(b => b.awake && b.isActiveAndEnabled).ToList();
+            activeSelf = false;
+            running.ForEach(b => b.Call("OnDisable"));
         }
 
         /// <summary>
