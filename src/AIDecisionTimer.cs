@@ -12,6 +12,8 @@ public class AIDecisionTimer : AIDecision
     [SerializeField]
     private float _timer = 5f;
 
+    private Coroutine _timerCoroutine;
+
     public override bool Decide()
     {
         return _timerIsEnd;
@@ -21,7 +23,9 @@ public class AIDecisionTimer : AIDecision
     {
         base.OnEnterState();
         _timerIsEnd = false;
-        StartCoroutine(TimerCoroutine());
+        if (_timerCoroutine != null)
+            StopCoroutine(_timerCoroutine);
+        _timerCoroutine = StartCoroutine(TimerCoroutine());
     }
 
     IEnumerator TimerCoroutine()

@@ -220,6 +220,11 @@ namespace Tests
             Assert.False(decision.Decide());
             Play("wait 5");
             Assert.True(decision.Decide());
+
+            Play("state Enemy", "wait 3", "state Enemy", "wait 3");
+            Assert.False(decision.Decide());
+            Play("wait 2");
+            Assert.True(decision.Decide());
         }
 
         [Fact]
