@@ -36,7 +36,7 @@ namespace Game.Shop
         /// <summary>
         /// All-or-nothing: either the whole cart is paid and added, or nothing changes.
         /// </summary>
-        public bool TryBuyCart(List<ValueTuple<ItemData, int>> cart, int totalCost)
+        public bool TryBuyCart(List<(ItemData, int)> cart, int totalCost)
         {
             // Trusts the caller's total; it is not recomputed from the cart here.
             if (totalCost > _sessionData.Gold) return false;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,9 +85,9 @@ namespace Game.Shop
             _shopManager.Complete();
         }
 
-        private List<ValueTuple<ItemData, int>> BuildCart()
+        private List<(ItemData, int)> BuildCart()
         {
-            var cart = new List<ValueTuple<ItemData, int>>();
+            var cart = new List<(ItemData, int)>();
             foreach (var slot in _slots)
             {
                 // Rows with zero units are left out of the cart.
