@@ -95,7 +95,7 @@ public class InteractionController : MonoBehaviour
 
         // Quadratic in dexterity: 1 gives 3.2s, 3 gives 1.5s, 7 about 0.1s. It is lowest near 7
         // and rises again after, so 10 gives 0.8s.
-        float duration = 0.083333336f * dexterity * dexterity + (-1.1833333f * dexterity) + 4.3f;
+        float duration = 0.083333336f * dexterity * dexterity - 1.1833333f * dexterity + 4.3f;
 
         return Mathf.Max(duration, 0.1f);
     }
